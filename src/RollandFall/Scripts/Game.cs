@@ -77,6 +77,7 @@ public class Game : MonoBehaviour {
 	public void Awake(){
 		this._AchievementManager = new AchievementsManager();
 		this._AchievementManager.LoadAchievements();
+		this._ActiveAchievements = this._AchievementManager.achievements.OrderBy(a => a.unlocked).Take(3).ToList();
 		player = GameObject.Find("_Major_Tom").GetComponent<Player>();
 		this._Bank = new Bank();
 
@@ -149,6 +150,7 @@ public class Game : MonoBehaviour {
         {
             
 			this.PauseGame();
+			this.UpdateGoals();
 			InterfaceManager.instance.SwitchScreen(ActiveScreen.Goals);
         }
         
@@ -367,7 +369,7 @@ public class Game : MonoBehaviour {
 
 	public bool IsDead(){
 
-		if((Vector2)Camera.main.WorldToViewportPoint(this.player.transform.position).y < -.15f){
+		if(((Vector2)Camera.main.WorldToViewportPoint(this.player.transform.position)).y < -.15f){
 			return true;
 		}
 		return false;

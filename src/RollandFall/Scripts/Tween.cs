@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using DG.Tweening;
 
+public enum TweenDirection {Left, Right, Up, Down}
 
 [Serializable]
 public class TweenItem
