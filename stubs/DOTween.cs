@@ -25,7 +25,7 @@ namespace DG.Tweening
 			Engine.tweens.Add(() => {
 				elapsed += Time.deltaTime;
 				float t = duration > 0 ? Mathf.Clamp01(elapsed / duration) : 1;
-				done = target.gameObject.destroyed;
+				done = target.destroyed;
 				if(done)return false;
 				target.position = Vector3.Lerp(from, to, ease == Ease.OutQuint ? 1 - (float)Math.Pow(1 - t, 5) : t);
 				done = t >= 1;

@@ -289,7 +289,7 @@ namespace UnityEngine
 			foreach(var r in routines.ToList())
 			{
 				var wait = r.routine.Current as YieldInstruction;
-				if(r.owner.gameObject.destroyed || (wait == null || !wait.waiting()) && !r.routine.MoveNext())routines.Remove(r);
+				if(r.owner.destroyed || (wait == null || !wait.waiting()) && !r.routine.MoveNext())routines.Remove(r);
 			}
 			tweens.RemoveAll(t => !t());
 			foreach(var body in objects.Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null))
@@ -302,7 +302,7 @@ namespace UnityEngine
 
 		static void Call(MonoBehaviour b, string method)
 		{
-			if(!b.gameObject.destroyed)b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, null);
+			if(!b.destroyed)b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, null);
 		}
 
 		public static void Reset()
