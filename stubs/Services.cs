@@ -16,7 +16,7 @@ public static class Appodeal
 
 public class FlurryAgent
 {
-	public static readonly FlurryAgent Instance = new FlurryAgent();
+	public static readonly FlurryAgent Instance = new();
 	public void onStartSession(string apiKey){}
 	public void onEndSession(){}
 }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+#pragma warning disable CS0660, CS0661
 
 namespace UnityEngine
 {
@@ -11,13 +12,15 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y){this.x = x; this.y = y;}
-		public static Vector2 zero{get{return new Vector2(0, 0);}}
+		public static readonly Vector2 zero;
 		public float magnitude{get{return (float)Math.Sqrt(x * x + y * y);}}
 		public Vector2 normalized{get{return this * (1 / magnitude);}}
 		public static Vector2 operator +(Vector2 a, Vector2 b){return new Vector2(a.x + b.x, a.y + b.y);}
 		public static Vector2 operator -(Vector2 a, Vector2 b){return new Vector2(a.x - b.x, a.y - b.y);}
 		public static Vector2 operator *(Vector2 a, float d){return new Vector2(a.x * d, a.y * d);}
 		public static float Distance(Vector2 a, Vector2 b){return (a - b).magnitude;}
+		public static bool operator ==(Vector2 a, Vector2 b){return Distance(a, b) < 1e-5f;}
+		public static bool operator !=(Vector2 a, Vector2 b){return !(a == b);}
 		public static implicit operator Vector3(Vector2 v){return new Vector3(v.x, v.y, 0);}
 		public static implicit operator Vector2(Vector3 v){return new Vector2(v.x, v.y);}
 	}
@@ -52,8 +55,6 @@ namespace UnityEngine
 		static bool Alive(Object o){return !(o is null) && !o.destroyed;}
 		public static bool operator ==(Object a, Object b){return Alive(a) && Alive(b) ? ReferenceEquals(a, b) : Alive(a) == Alive(b);}
 		public static bool operator !=(Object a, Object b){return !(a == b);}
-		public override bool Equals(object o){return ReferenceEquals(this, o);}
-		public override int GetHashCode(){return base.GetHashCode();}
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			var copy = new GameObject(original.name);
@@ -73,7 +74,7 @@ namespace UnityEngine
 
 	public class GameObject : Object
 	{
-		readonly List<Component> components = new List<Component>();
+		readonly List<Component> components = new();
 		public Transform transform{get; private set;}
 		public GameObject(string name, params Type[] types)
 		{
@@ -94,7 +95,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject{get; internal set;}
+		public GameObject gameObject{get{return destroyed ? throw new InvalidOperationException(GetType().Name + " is destroyed") : field;} internal set;}
 		public Transform transform{get{return gameObject.transform;}}
 		public AudioSource audio{get{return GetComponent<AudioSource>();}}
 		public T GetComponent<T>() where T : Component{return gameObject.GetComponent<T>();}
@@ -110,7 +111,7 @@ namespace UnityEngine
 	{
 		Vector3 local;
 		float localAngle;
-		readonly List<Transform> children = new List<Transform>();
+		readonly List<Transform> children = new();
 		public Transform parent{get; private set;}
 		float angle{get{return localAngle + (parent == null ? 0 : parent.angle);}}
 		public Vector3 position
@@ -186,7 +187,7 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static readonly Dictionary<string, object> values = new();
 		public static int GetInt(string key, int defaultValue = 0){return values.TryGetValue(key, out var v) ? (int)v : defaultValue;}
 		public static void SetInt(string key, int value){values[key] = value;}
 		public static string GetString(string key){return values.TryGetValue(key, out var v) ? (string)v : "";}
@@ -198,7 +199,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> down = new();
 		// Not Unity: the key is down during the next frame.
 		public static void Press(KeyCode key){down.Add(key);}
 		public static bool GetKeyDown(KeyCode key){return down.Contains(key);}
@@ -269,9 +270,9 @@ namespace UnityEngine
 	// Not Unity: the frame loop that the engine would run.
 	public static class Engine
 	{
-		internal static readonly List<GameObject> objects = new List<GameObject>();
-		static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)>();
-		internal static readonly List<Func<bool>> tweens = new List<Func<bool>>();
+		internal static readonly List<GameObject> objects = new();
+		static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new();
+		internal static readonly List<Func<bool>> tweens = new();
 
 		internal static void Run(MonoBehaviour owner, IEnumerator routine)
 		{

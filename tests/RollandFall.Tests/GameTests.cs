@@ -116,6 +116,8 @@ public class GameTests
 		Scene.Wait(0.5f);
 		Scene.Press(KeyCode.Mouse0);
 		Assert.True(OnScreen("Game") && player.parent == null);
+		TweenUtils.GetGroup(InterfaceManager.instance.groups, "Death").SetStartingPosition(TweenGroup._StartingPosition.OnScreen);
+		Assert.True(OnScreen("Death"));
 	}
 
 	[Fact]

@@ -74,7 +74,7 @@ public class PlanetManager
 		foreach(Atom atom in this.atoms){
 			if(!atom.collected && Vector2.Distance(player.transform.position, atom.transform.position) < 0.6f){
 				Game.instance.ProcessAtom(atom);
-				atom.transform.DOMove(Game.instance.AtomsTweenTarget, 0.5f).OnComplete(() => Object.Destroy(atom.gameObject));
+				atom.transform.DOMove(Game.instance.AtomsTweenTarget, 0.5f).OnComplete(() => {this.atoms.Remove(atom); Object.Destroy(atom.gameObject);});
 			}
 		}
 	}

@@ -78,7 +78,7 @@ public class TweenItem
 		this.transform.position = this._to;
 	}
 	public void StartFromStart(){
-		this._from = transform.position;
+		if((Vector2)transform.position != this._to)this._from = transform.position;
 		this.transform.position = this._from;
 	}
 
