@@ -46,7 +46,7 @@ public class Game : MonoBehaviour {
     Vector3 StartPosition{get{return new Vector3(0,3.5f,-0.001f);}}
 
 
-    public Vector2 AtomsTweenTarget{get{return (Vector2)Camera.main.ScreenToWorldPoint(GameObject.Find("Atoms_Counter_Img").transform.position);}}
+    public Vector2 AtomsTweenTarget{get{return Camera.main.ScreenToWorldPoint(GameObject.Find("Atoms_Counter_Img").transform.position);}}
     
     private AchievementsManager _AchievementManager; 
     
@@ -369,7 +369,7 @@ public class Game : MonoBehaviour {
 
 	public bool IsDead(){
 
-		if(((Vector2)Camera.main.WorldToViewportPoint(this.player.transform.position)).y < -.15f){
+		if(Camera.main.WorldToViewportPoint(this.player.transform.position).y < -.15f){
 			return true;
 		}
 		return false;
